@@ -19,7 +19,7 @@ namespace FarbEx
                     newVersionFound = newVersionEvent;
                     wc = new WebClient();
                     wc.DownloadStringCompleted += new DownloadStringCompletedEventHandler(wc_DownloadStringCompleted);
-                    wc.DownloadStringAsync(new Uri(baseURL));
+                    wc.DownloadStringAsync(new Uri(Environment.GetEnvironmentVariable("FARBEX_UPDATE_URL") ?? baseURL));
                 }
             }
             catch (Exception e)
