@@ -63,7 +63,7 @@ namespace FarbEx
             XmlNode node = doc.SelectSingleNode(loc);
             while (node != null)
             {
-                if (node.FirstChild != null) list.Add(node.FirstChild.Value);
+                if (node.Name == NODE && node.FirstChild != null) list.Add(node.FirstChild.Value);
                 node = node.NextSibling;
             }
             ret = new string[list.Count];

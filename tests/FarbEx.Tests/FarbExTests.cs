@@ -152,6 +152,15 @@ namespace FarbEx.Tests
         }
 
         [Fact]
+        public void ZxmlListsOnlyTheEqualNodes()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<r><l n='a'><k>1</k><k>2</k><o>x</o><k>3</k></l></r>");
+            Assert.Equal(new[] { "1", "2", "3" }, new zXML(file, null).GetListOfEqualNodes("l", "n", "a", "k"));
+            File.Delete(file);
+        }
+
+        [Fact]
         public void UpdateCheckReportsOnlyAHigherVersionCode()
         {
             Assert.Equal(Helper.VersionCode + 1, AskForUpdate((Helper.VersionCode + 1).ToString()));
