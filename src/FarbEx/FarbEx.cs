@@ -54,10 +54,10 @@ namespace FarbEx
             float contrast = 2.0f; // contrast 0 to 4
 
             // Set all Nodes never looked at    
-            bool[] easy = new bool[length];
+            bool[] visited = new bool[length];
             for (int x = 0; x < length; x++)
             {
-                easy[x] = false;
+                visited[x] = false;
             }
 
             int width = src.Width;
@@ -94,10 +94,10 @@ namespace FarbEx
             float contrast = 2.0f; // contrast 0 to 4
 
             // prepare calce array
-            bool[] easy = new bool[length];
-            for (int i = 0; i < easy.Length; i++)
+            bool[] visited = new bool[length];
+            for (int i = 0; i < visited.Length; i++)
             {
-                easy[i] = false;
+                visited[i] = false;
             }
 
             List<int> xpos = new List<int>();
@@ -123,11 +123,11 @@ namespace FarbEx
                     continue;
                 // compute flattened index
                 w = (y * width) + x;
-                // get eatness
-                if (!easy[w])
+                // visited yet?
+                if (!visited[w])
                 {
-                    // set eat
-                    easy[w] = true;
+                    // mark visited
+                    visited[w] = true;
                     // get data
                     float hue = _hueMap[w];
                     float sat = _satMap[w];
@@ -191,10 +191,10 @@ namespace FarbEx
             float contrast = 2.0f; // contrast 0 to 4
 
             // prepare calc map array
-            bool[] easy = new bool[length];
-            for (int i = 0; i < easy.Length; i++)
+            bool[] globalMap = new bool[length];
+            for (int i = 0; i < globalMap.Length; i++)
             {
-                easy[i] = negative;
+                globalMap[i] = negative;
             }
 
             int dx, dy;
@@ -208,7 +208,7 @@ namespace FarbEx
             bool found = false;
             for (int i = 0; i < length; i++)
             {
-                if (!(easy[i] ^ negative))
+                if (!(globalMap[i] ^ negative))
                 {
                     // compose to suppressed colors
                     if (grayMode == GrayMode.Average)
@@ -304,8 +304,8 @@ namespace FarbEx
             float contrast = 2.0f; // contrast 0 to 4
 
             // prepare calc map array
-            bool[] satInColors = new bool[length];
-            float[] posColorHueExitMap = new float[length];
+            bool[] globalMap = new bool[length];
+            float[] exitHueMap = new float[length];
 
 
             // Prepare GlobalMap and GlobalExitHueMap according to negative status
@@ -313,30 +313,30 @@ namespace FarbEx
             {
                 for (int i = 0; i < length; i++)
                 {
-                    satInColors[i] = true;
-                    posColorHueExitMap[i] = globalExitHue;
+                    globalMap[i] = true;
+                    exitHueMap[i] = globalExitHue;
                 }
             }
             else
             {
                 for (int i = 0; i < length; i++)
                 {
-                    satInColors[i] = true;
-                    posColorHueExitMap[i] = -2.0f;
+                    globalMap[i] = true;
+                    exitHueMap[i] = -2.0f;
                 }
             }
            
-            for (int i = 0; i < spots.Count; i++) // Run through all Spots, all Spots either paint, and overdraw former spots, or satInColor is set to false first with forwarding the possibility to overdraw
+            for (int i = 0; i < spots.Count; i++) // Run through all Spots, all Spots either paint, and overdraw former spots, or globalMap is set to false first with forwarding the possibility to overdraw
             {
                 int dx = spots[i].pos.X;
                 int dy = spots[i].pos.Y;
                 if (enforceGlobalHue)
                 {   
-                    DoItLocally(dx, dy, src, result, grayMode, filterHues[i], satInHue[i], brightInHue[i], deltaSelected[i], epsilon, negative, globalExitHue, satInColors, posColorHueExitMap);
+                    DoItLocally(dx, dy, src, result, grayMode, filterHues[i], satInHue[i], brightInHue[i], deltaSelected[i], epsilon, negative, globalExitHue, globalMap, exitHueMap);
                 }
                 else
                 {   
-                    DoItLocally(dx, dy, src, result, grayMode, filterHues[i], satInHue[i], brightInHue[i],deltaSelected[i], epsilon, negative, spots[i].targetHue, satInColors, posColorHueExitMap);
+                    DoItLocally(dx, dy, src, result, grayMode, filterHues[i], satInHue[i], brightInHue[i],deltaSelected[i], epsilon, negative, spots[i].targetHue, globalMap, exitHueMap);
                 }
             }
 
@@ -344,7 +344,7 @@ namespace FarbEx
             bool found = false;
             for (int i = 0; i < length; i++)
             {
-                if (!(satInColors[i] ^ negative))
+                if (!(globalMap[i] ^ negative))
                 {
                     // compose to suppressed colors
                     if (grayMode == GrayMode.Average)
@@ -379,9 +379,9 @@ namespace FarbEx
                 }
                 else
                 {
-                    if (posColorHueExitMap[i] > -0.01f) // if hue is a real hue
+                    if (exitHueMap[i] > -0.01f) // if hue is a real hue
                     {
-                        float exitHue = posColorHueExitMap[i];
+                        float exitHue = exitHueMap[i];
                         ConvertToHSB(rImgData[i], gImgData[i], bImgData[i], tmpHsb);
                         if (!comicMode)
                         {
