@@ -672,15 +672,15 @@ namespace FarbEx
             }
             else if (max == r)
             {
-                h = (60 * ((float)(g - b) / (max - min)));
+                h = (60 * ((g - b) / (max - min)));
             }
             else if (max == g)
             {
-                h = (60 * (2 + (float)(b - r) / (max - min)));
+                h = (60 * (2 + (b - r) / (max - min)));
             }
             else if (max == b)
             {
-                h = (60 * (4 + (float)(r - g) / (max - min)));
+                h = (60 * (4 + (r - g) / (max - min)));
             }
             if (h < 0)
                 h += 360;
@@ -732,7 +732,7 @@ namespace FarbEx
                     h -= 360;
                 }
                 h /= 60.0f;
-                h -= 2.0f * (float)Math.Floor(((float)hexTone + 1.0f) % 6f / 2.0f); // convert to hex coordinates
+                h -= 2.0f * (float)Math.Floor((hexTone + 1.0f) % 6f / 2.0f); // convert to hex coordinates
                 if (0 == hexTone % 2)
                 {
                     tmp = (h * (larger - smaller)) + smaller;

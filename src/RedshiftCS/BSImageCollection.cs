@@ -176,11 +176,9 @@ namespace RedshiftCS
         public class BSImageEnumerator : System.Collections.IEnumerator
         {
             private System.Collections.IEnumerator baseEnumerator;
-            private System.Collections.IEnumerable temp;
             public BSImageEnumerator(BSImageCollection mappings)
             {
-                this.temp = ((System.Collections.IEnumerable)(mappings));
-                this.baseEnumerator = temp.GetEnumerator();
+                this.baseEnumerator = ((System.Collections.IEnumerable)mappings).GetEnumerator();
             }
 
             public BSImage Current
